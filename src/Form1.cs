@@ -21,7 +21,7 @@ namespace BinToCsv
         /// address rows by list index.
         /// </summary>
         private List<DataGridBean> list = new List<DataGridBean>();
-        private String outPath = PathManage.ExePath;
+        private String outPath = PathManage.ExePath + "\\";
         /// <summary>
         /// Set by startTran on the worker thread for a whole run; it blocks deletion and a second
         /// run.

@@ -176,9 +176,9 @@ namespace BinToCsv.Bean
                     // Example: bytes 0x10,0x00 with offset 0 and ratio 0.5 give 8.0.
                     double amp = ((short)(((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF)) + dataOffset) * dataAmpRatio;
 
-                    // 1/simple is the sample interval. In segment 0, sample 3 with simple 1e6
-                    // lands at 3e-6 s.
-                    double time = (curPackage*data.Length + i / dataFormat) * (1.0d / simple);
+                    // 1/simple is the sample interval, and time runs on across segments. With
+                    // simple 1e6 and 150 samples a segment, sample 3 of segment 1 lands at 153e-6 s.
+                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / simple);
 
                     String ProId = "";
                     String info = "";
@@ -204,12 +204,12 @@ namespace BinToCsv.Bean
                     // dataAmpRatio.
                     double amp = (((data[i + 3] & 0xFF) << 24) | ((data[i + 2] & 0xFF) << 16) | ((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF)) * dataAmpRatio;
 
-                    double time = (curPackage*data.Length + i / dataFormat) * (1.0d / simple);
+                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / simple);
 
                     String ProId = "";
                     String info = "";
 
-                    fillData(i / dataFormat, len / dataFormat, ref ProId, ref info);
+                    fillData(i / dataFormat, data.Length / dataFormat, ref ProId, ref info);
 
                     String w = CsvBean.toCSV(ProId, info, time, amp);
                     outfile.WriteLine(w);
