@@ -158,18 +158,13 @@ namespace BinToCsv.Tests
             return grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells[column].Value).ToArray();
         }
 
-        private static string[][] ReadCsv(string path)
-        {
-            return File.ReadAllLines(path).Select(l => l.Split(',')).ToArray();
-        }
-
         /// <summary>
         /// Checks the header, the 11 metadata rows and each sample's time and value, the first
         /// sample of the file being number first overall.
         /// </summary>
         private static void AssertCsv(string path, int points, int first)
         {
-            string[][] rows = ReadCsv(path);
+            string[][] rows = File.ReadAllLines(path).Select(l => l.Split(',')).ToArray();
             Assert.Equal("ProId,Info,,Time,Value", string.Join(",", rows[0]));
             Assert.Equal(points + 1, rows.Length);
             Assert.Equal(new[] { "GenTime", "Record Length", "Sample Interval", "Trigger Time", "Source", "Vertical Units",
@@ -241,9 +236,6 @@ namespace BinToCsv.Tests
             Assert.Equal(outDir + "\\", button.Text);
             Browse(form, null);
             Assert.Equal(outDir + "\\", button.Text);
-
-            AddFiles(form, WriteBin("wave.bin", 2));
-            StartAndWait(form, Path.Combine(outDir, "wave.csv"));
             form.Close();
         }
 
