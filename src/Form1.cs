@@ -23,8 +23,8 @@ namespace BinToCsv
         private List<DataGridBean> list = new List<DataGridBean>();
         private String outPath = PathManage.ExePath + "\\";
         /// <summary>
-        /// Set by startTran on the worker thread for a whole run; it blocks deletion and a second
-        /// run.
+        /// Set by threadParseBin and startTran on the worker thread for a whole run; it blocks
+        /// deletion and a second run.
         /// </summary>
         private bool isTraning = false;
 
@@ -145,6 +145,7 @@ namespace BinToCsv
         private void BtnStartClick(object sender, EventArgs e)
         {
             System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(threadParseBin));
+            thread.IsBackground = true;
             thread.Start();
         }
 
@@ -256,10 +257,18 @@ namespace BinToCsv
         /// </summary>
         private void threadParseBin()
         {
-            if (isTraning)
-                return;
+            lock (list)
+            {
+                if (isTraning)
+                    return;
+                isTraning = true;
+            }
             startTran(list, (int dataListIndex, int cur, int len) =>
             {
+                // After the form is closed there is no window left to update, here or in an
+                // update that was already queued.
+                if (!IsHandleCreated)
+                    return;
                 //小于0时会单独处理
                 if (cur >= 0)
                 {
@@ -302,6 +311,8 @@ namespace BinToCsv
 
         private void updatePrepare(int dataListIndex)
         {
+            if (!IsHandleCreated)
+                return;
             // Shown while old segment files are being deleted.
             dataGridView1.Rows[dataListIndex].Cells[3].Value = "data preparation";
         }
@@ -312,6 +323,8 @@ namespace BinToCsv
         /// </summary>
         private void updateSeek1(int dataListIndex,int rate)
         {
+            if (!IsHandleCreated)
+                return;
             if (rate >= 100)
             {
                 dataGridView1.Rows[dataListIndex].Cells[3].Value = COMPLETE;
@@ -330,7 +343,7 @@ namespace BinToCsv
         private void parseBin(DataGridBean bean, int dataListIndex, Action<int, int, int> action)
         {
             BinHead head = new BinHead();
-            FileStream fs = new FileStream(bean.Path, FileMode.Open);
+            FileStream fs = new FileStream(bean.Path, FileMode.Open, FileAccess.Read);
             byte[] hBytes = new byte[256];
             int read = fs.Read(hBytes, 0, hBytes.Length);
             head.parseHead(hBytes);
@@ -349,7 +362,7 @@ namespace BinToCsv
                 // at 16 bit are 2000 bytes.
                 int dataLen = head.dataLen * head.dataFormat;
                 byte[] dBytes = new byte[dataLen];
-                fs.Read(dBytes, 0, dBytes.Length);
+                Array.Resize(ref dBytes, fs.Read(dBytes, 0, dBytes.Length));
                 // len is the byte count, so progress is byte position over total bytes.
                 head.parseData(sw, dataListIndex, dBytes, 0, dBytes.Length, action);
                 sw.Close();

@@ -36,8 +36,8 @@ namespace BinToCsv.Tests
         }
 
         /// <summary>
-        /// Writes a header with sample interval 1 µs, amplitude ratio 0.5, probe ratio 10 and
-        /// channel CH1, then sample k of the file holding the value k - 5.
+        /// Writes a header with sample interval 1 µs, amplitude ratio 0.5, probe ratio 10, channel
+        /// CH1 and segment storage position 7, then sample k of the file holding the value k - 5.
         /// </summary>
         private string WriteBin(string name, int dataFormat, int fileType = 0, int segments = 0, int points = 1000, int tag = 538444817)
         {
@@ -50,6 +50,7 @@ namespace BinToCsv.Tests
             BitConverter.GetBytes(10.0).CopyTo(bytes, 52);
             BitConverter.GetBytes(0.5).CopyTo(bytes, 96);
             BitConverter.GetBytes(fileType).CopyTo(bytes, 140);
+            BitConverter.GetBytes(7).CopyTo(bytes, 144);
             BitConverter.GetBytes(segments).CopyTo(bytes, 148);
             BitConverter.GetBytes(points).CopyTo(bytes, 152);
             for (int k = 0; k < total; k++)
@@ -265,9 +266,13 @@ namespace BinToCsv.Tests
         {
             Form1 form = ShowForm();
             Browse(form, outDir);
-            AddFiles(form, WriteBin("wave16.bin", 2), WriteBin("bad.bin", 2, tag: 1), WriteBin("wave32.bin", 4));
+            string wave16 = WriteBin("wave16.bin", 2);
+            AddFiles(form, wave16, WriteBin("bad.bin", 2, tag: 1), WriteBin("wave32.bin", 4));
 
-            List<string> seen = StartAndWait(form, Path.Combine(outDir, "wave32.csv"));
+            List<string> seen;
+            // Another reader holding the input open must not stop the conversion.
+            using (File.OpenRead(wave16))
+                seen = StartAndWait(form, Path.Combine(outDir, "wave32.csv"));
 
             AssertCsv(Path.Combine(outDir, "wave16.csv"), 1000, 0);
             AssertCsv(Path.Combine(outDir, "wave32.csv"), 1000, 0);
@@ -282,7 +287,11 @@ namespace BinToCsv.Tests
             StartAndWait(form, Path.Combine(outDir, "later.csv"));
             Assert.False(File.Exists(Path.Combine(outDir, "wave16.csv")));
             Assert.Equal(new[] { "Complete", "Incomplete", "Complete", "Complete" }, Column(grid, 3));
-            form.Close();
+
+            // Closing the form as a run starts must not break the worker.
+            AddFiles(form, WriteBin("closed.bin", 2));
+            Field<Button>(form, "btn_start").Click += (s, e) => form.Close();
+            StartAndWait(form, Path.Combine(outDir, "closed.csv"));
         }
 
         [Fact]

@@ -172,9 +172,9 @@ namespace BinToCsv.Bean
                 byte[] d16 = new byte[2];
                 for (int i = 0; i < data.Length; i += 2)
                 {
-                    // A little-endian signed 16-bit sample, shifted by dataOffset and scaled.
-                    // Example: bytes 0x10,0x00 with offset 0 and ratio 0.5 give 8.0.
-                    double amp = ((short)(((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF)) + dataOffset) * dataAmpRatio;
+                    // A little-endian signed 16-bit sample, scaled by dataAmpRatio.
+                    // Example: bytes 0x10,0x00 with ratio 0.5 give 8.0.
+                    double amp = ((short)(((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF))) * dataAmpRatio;
 
                     // 1/simple is the sample interval, and time runs on across segments. With
                     // simple 1e6 and 150 samples a segment, sample 3 of segment 1 lands at 153e-6 s.
