@@ -288,10 +288,10 @@ namespace BinToCsv
                     if (InvokeRequired)
                     {
                         // Invoke blocks the worker until the grid cell is updated.
-                        Invoke(new UpdateSeek(updateSeek1), new object[] { dataListIndex, temRate });
+                        Invoke(new UpdateSeek(updateSeek), new object[] { dataListIndex, temRate });
                     }
                     else {
-                        updateSeek1(dataListIndex, temRate);
+                        updateSeek(dataListIndex, temRate);
                     }
 
                 }
@@ -321,7 +321,7 @@ namespace BinToCsv
         /// <summary>
         /// At 100 or more the row shows the final state instead of a percentage.
         /// </summary>
-        private void updateSeek1(int dataListIndex,int rate)
+        private void updateSeek(int dataListIndex,int rate)
         {
             if (!IsHandleCreated)
                 return;

@@ -31,7 +31,7 @@ namespace BinToCsv.Bean
         //16位
         public const int DATAFORMAT_16BIT = 2;
         //32位,float类型
-        public const int DataFORMAT_32BIT = 4;
+        public const int DATAFORMAT_32BIT = 4;
 
         //版本
         public int version;
@@ -195,7 +195,7 @@ namespace BinToCsv.Bean
                 }
             }
             //32位
-            else if (dataFormat == DataFORMAT_32BIT)
+            else if (dataFormat == DATAFORMAT_32BIT)
             {
                 outfile.WriteLine(CsvBean.toCsvHead());
                 for (int i = 0; i < data.Length; i += 4)
