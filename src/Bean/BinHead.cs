@@ -45,7 +45,7 @@ namespace BinToCsv.Bean
         //有效数据讫
         public int endPos;
         //采集率
-        public double simple;
+        public double sampleRate;
         //水平偏移
         public long horPos;
         //垂直偏移
@@ -110,7 +110,7 @@ namespace BinToCsv.Bean
             datapos += 4;
             endPos = BitConverter.ToInt32(bytes, datapos);
             datapos += 4;
-            simple = BitConverter.ToDouble(bytes, datapos);
+            sampleRate = BitConverter.ToDouble(bytes, datapos);
             datapos += 8;
             // This slot is 8 bytes wide, but only its first four are read. datapos still advances
             // by 8, which keeps the later offsets aligned.
@@ -176,9 +176,9 @@ namespace BinToCsv.Bean
                     // Example: bytes 0x10,0x00 with ratio 0.5 give 8.0.
                     double amp = ((short)(((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF))) * dataAmpRatio;
 
-                    // 1/simple is the sample interval, and time runs on across segments. With
-                    // simple 1e6 and 150 samples a segment, sample 3 of segment 1 lands at 153e-6 s.
-                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / simple);
+                    // 1/sampleRate is the sample interval, and time runs on across segments. With
+                    // sampleRate 1e6 and 150 samples a segment, sample 3 of segment 1 lands at 153e-6 s.
+                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / sampleRate);
 
                     String ProId = "";
                     String info = "";
@@ -204,7 +204,7 @@ namespace BinToCsv.Bean
                     // dataAmpRatio.
                     double amp = (((data[i + 3] & 0xFF) << 24) | ((data[i + 2] & 0xFF) << 16) | ((data[i + 1] & 0xFF) << 8) | (data[i] & 0xFF)) * dataAmpRatio;
 
-                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / simple);
+                    double time = ((curPackage*data.Length + i) / dataFormat) * (1.0d / sampleRate);
 
                     String ProId = "";
                     String info = "";
@@ -236,7 +236,7 @@ namespace BinToCsv.Bean
                     break;
                 case 2:
                     proId = "Sample Interval";
-                    info = (1.0d / simple) + "s";
+                    info = (1.0d / sampleRate) + "s";
                     break;
                 case 3:
                     proId = "Trigger Time";
