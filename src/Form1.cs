@@ -85,8 +85,7 @@ namespace BinToCsv
 
         private void initVersion()
         {
-            String verStr = "Version：" + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "\n";
-            lbl_version.Text = verStr;
+            lbl_version.Text = "Version：" + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "\n";
         }
 
         /// <summary>
@@ -345,7 +344,7 @@ namespace BinToCsv
             BinHead head = new BinHead();
             FileStream fs = new FileStream(bean.Path, FileMode.Open, FileAccess.Read);
             byte[] hBytes = new byte[256];
-            int read = fs.Read(hBytes, 0, hBytes.Length);
+            fs.Read(hBytes, 0, hBytes.Length);
             head.parseHead(hBytes);
             //只有单一存储，直接生成单一csv
             if (head.fileType == BinHead.FILETYPE_BIN)

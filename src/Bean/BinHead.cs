@@ -187,8 +187,7 @@ namespace BinToCsv.Bean
                     // them empty.
                     fillData(i / dataFormat, data.Length / dataFormat, ref ProId, ref info);
 
-                    String w = CsvBean.toCSV(ProId, info, time, amp);
-                    outfile.WriteLine(w);
+                    outfile.WriteLine(CsvBean.toCSV(ProId, info, time, amp));
                     // Progress is reported once per sample as a byte position.
                     action.Invoke(dataListIndex, curPackage * data.Length + i, len);
 
@@ -211,8 +210,7 @@ namespace BinToCsv.Bean
 
                     fillData(i / dataFormat, data.Length / dataFormat, ref ProId, ref info);
 
-                    String w = CsvBean.toCSV(ProId, info, time, amp);
-                    outfile.WriteLine(w);
+                    outfile.WriteLine(CsvBean.toCSV(ProId, info, time, amp));
                     action.Invoke(dataListIndex, curPackage * data.Length + i, len);
                 }
             }
